@@ -1,0 +1,63 @@
+using UnityEngine;
+
+/// <summary>
+/// Flips the object when its movement on one axis reverses direction.
+/// </summary>
+public class FlipImage : MonoBehaviour
+{
+    private bool ascending = true;
+    public bool leftRight;
+    private float currentMovement;
+    private float initialposX;
+    private float initialposY;
+
+    private void Start()
+    {
+        initialposX = this.gameObject.transform.position.x;
+        initialposY = this.gameObject.transform.position.y;
+        // Starts from the signed x even in vertical mode, and later compares against absolute
+        // values.
+        currentMovement = initialposX;
+    }
+
+    private void Update()
+    {
+        if (leftRight)
+        {
+            ShowUpsideDown(transform.position.x, new Vector3(0, 180, 0));
+        }else
+        {
+            ShowUpsideDown(transform.position.y, new Vector3(180, 0, 0));
+        }    
+    }
+    private void ShowUpsideDown(float side, Vector3 flipRotation)
+    {
+        if (ascending)
+        {
+            // Tracks the absolute coordinate; a frame without change also counts as a reversal and
+            // flips.
+            if (Mathf.Abs(side) > currentMovement)
+            {
+                currentMovement = Mathf.Abs(side);
+            }
+            else
+            {
+                ascending = false;
+                // A 180 degree turn on the other axis mirrors the image to face the new direction.
+                transform.Rotate(flipRotation);
+            }
+        }
+        else
+        {
+            if (Mathf.Abs(side) < currentMovement)
+            {
+                currentMovement = Mathf.Abs(side);
+            }
+            else
+            {
+                ascending = true;
+                transform.Rotate(flipRotation);
+            }
+        }
+    }
+}
