@@ -120,9 +120,12 @@ public class APIHandler : MonoBehaviour
 
                 MacTerminalResponse getMacTerminal = JsonUtility.FromJson<MacTerminalResponse>(www.downloadHandler.text.Split('[', ']')[1]);
 
-                terminalId = getMacTerminal.Id;
-                customerId = getMacTerminal.Id_Consorsio;
-                bankId = getMacTerminal.id_Banca;
+                terminalId = getMacTerminal.IdTerminal;
+                customerId = getMacTerminal.id_cliente;
+                bankId = getMacTerminal.id_banca;
+                SetBackground.background = getMacTerminal.Background;
+                StageTitles.framesFolder = getMacTerminal.Frames;
+                SetLogo.logoName = getMacTerminal.id_cliente + ".png";
 
                 string path = Application.streamingAssetsPath + "/Boveda/Settings/Settings.json";
 

@@ -58,6 +58,7 @@ public class GetMACID : MonoBehaviour
                 if (adapter.OperationalStatus == OperationalStatus.Up)
                 {
                         macAddr = ""+adapter.GetPhysicalAddress();
+                        SceneManagerBehavior.macAddressFound = true;
                     
                 }
             }
