@@ -15,9 +15,7 @@ public class FlipImage : MonoBehaviour
     {
         initialposX = this.gameObject.transform.position.x;
         initialposY = this.gameObject.transform.position.y;
-        // Starts from the signed x even in vertical mode, and later compares against absolute
-        // values.
-        currentMovement = initialposX;
+        currentMovement = Mathf.Abs(leftRight ? initialposX : initialposY);
     }
 
     private void Update()
@@ -34,13 +32,12 @@ public class FlipImage : MonoBehaviour
     {
         if (ascending)
         {
-            // Tracks the absolute coordinate; a frame without change also counts as a reversal and
-            // flips.
+            // Tracks the absolute coordinate; a frame without change is no reversal.
             if (Mathf.Abs(side) > currentMovement)
             {
                 currentMovement = Mathf.Abs(side);
             }
-            else
+            else if (Mathf.Abs(side) < currentMovement)
             {
                 ascending = false;
                 // A 180 degree turn on the other axis mirrors the image to face the new direction.
@@ -53,7 +50,7 @@ public class FlipImage : MonoBehaviour
             {
                 currentMovement = Mathf.Abs(side);
             }
-            else
+            else if (Mathf.Abs(side) > currentMovement)
             {
                 ascending = true;
                 transform.Rotate(flipRotation);

@@ -73,9 +73,8 @@ public class FrameController : MonoBehaviour
     }
     public void TextNow()
     {
-        // Uses the raw float text plus ".00", so it lacks the thousands separators of "n2" and
-        // misreads a value that already has decimals.
-        textValue.text = nextValue.ToString() + ".00";
+        // Shows the current value at once, in the same "n2" form as the count-up.
+        textValue.text = JackpotValueNow.ToString("n2");
     }
     public void SetFontTitle(TMP_FontAsset font)
     {

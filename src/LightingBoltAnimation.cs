@@ -35,8 +35,8 @@ public class LightingBoltAnimation : MonoBehaviour
     }
     public IEnumerator Lighting()
     {
-        // Shows between 0 and Count-1 frames; the last frame in the list is never shown.
-        int framesShown = Random.Range(0, frames.Count);
+        // Shows between 0 and Count frames; the int Range excludes its max.
+        int framesShown = Random.Range(0, frames.Count + 1);
         float framesRate = Random.Range(0.08f, framesRateMax);
 
         for (int i = 0; i < framesShown; ++i)

@@ -13,7 +13,6 @@ public class RotationMovement : MonoBehaviour
 
     void Start()
     {
-        // Reads quaternion components as if they were angles, so the start angles are not degrees.
-        transform.DORotate(new Vector3(transform.rotation.x, transform.rotation.y, transform.rotation.z + angle), speed, RotateMode.FastBeyond360).SetLoops(-1, LoopType.Restart).SetEase(Ease.Flash);
+        transform.DORotate(new Vector3(transform.eulerAngles.x, transform.eulerAngles.y, transform.eulerAngles.z + angle), speed, RotateMode.FastBeyond360).SetLoops(-1, LoopType.Restart).SetEase(Ease.Flash);
     }
 }

@@ -225,6 +225,7 @@ namespace UnityEngine
         internal override void DestroyNow()
         {
             base.DestroyNow();
+            components.ForEach(c => c.destroyed = true);
             Engine.objects.Remove(this);
             t.parentT?.children.Remove(t);
             t.children.ToList().ForEach(c => c.gameObject.DestroyNow());
