@@ -30,9 +30,9 @@ public class APIHandler : MonoBehaviour
 
     // Jackpot Changes
 
-    private bool[] jackpotState = new bool[3];
+    private static bool[] jackpotState = new bool[3];
     private bool[] jackpotModule = new bool[3];
-    private bool jackpotSent = false;
+    private static bool jackpotSent = false;
 
     private int moduleId;
 

@@ -68,10 +68,9 @@ public class NewPrizeSequence : MonoBehaviour
 
         foreach (GameObject frame in myFrames)
         {
-            winningFrame = frame.GetComponent<FrameController>();
-
-            if (winningFrame.type == typeJackpot)
+            if (frame.GetComponent<FrameController>().type == typeJackpot)
             {
+                winningFrame = frame.GetComponent<FrameController>();
                 winningFrame.SetMaterial(blink);
                 break;
             }

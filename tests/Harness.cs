@@ -4,6 +4,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text.Json.Nodes;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.Hosting;
@@ -98,12 +99,13 @@ public static class Harness
     {
         Engine.Reset();
         Application.persistentDataPath = persistent ?? Directory.CreateTempSubdirectory("persistent").FullName;
-        Screen.currentResolution = new Resolution { width = 1920, height = 1080, refreshRate = 60 };
         SceneManagerBehavior.isLoaded = true;
         ShowErrorMessage.input = "";
         ErrorNotificationBehavior.showNotification = false;
         ErrorNotificationBehavior.message = null;
         APIHandler.controlPrizeLog = true;
+        typeof(APIHandler).GetField("jackpotSent", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        typeof(APIHandler).GetField("jackpotState", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new bool[3]);
         SetJackpot.jackpotTitles.Clear();
         SetJackpot.isPrizeActive = false;
         SetJackpot.prizeStatus.Clear();
