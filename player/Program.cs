@@ -59,13 +59,18 @@ public static class Program
         return i >= 0 && i + 1 < args.Length ? double.Parse(args[i + 1], CultureInfo.InvariantCulture) : fallback;
     }
 
-    // One header line, then each active text and each active raw image, in creation order.
+    // One header line, then each active text and raw image on the screen, in creation order.
     static void PrintScreen()
     {
         Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "== {0:0.00} s  scenes: {1}",
             Time.time, string.Join(", ", Engine.LoadedScenes)));
         foreach (GameObject go in Engine.ActiveObjects())
         {
+            // Off the 1920 x 1080 screen, as a hidden panel or a message that has scrolled away.
+            if (Mathf.Abs(go.transform.position.x) > 960 || Mathf.Abs(go.transform.position.y) > 540)
+            {
+                continue;
+            }
             TMP_Text text = go.GetComponent<TMP_Text>();
             if (text != null && !string.IsNullOrEmpty(text.text))
             {

@@ -68,6 +68,7 @@ public class TextScroller : MonoBehaviour
         // Duration grows with message length so speed stays constant: 15 seconds per canvas width,
         // e.g. canvas 1920 plus text 960 gives 2880 / 1920 * 15 = 22.5 s.
         scrollingTime = initialPositionScroll / canvasWidth * 15;
+        InvokeRepeating("ScrollTextMessage", 0, scrollingTime);
     }
     public void ScrollTextMessage()
     {
