@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Text.Json.Nodes;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -29,8 +28,9 @@ public class PrizeTests
 
     static bool Playing(string name)
     {
-        Component c = Harness.Object(name).GetComponent<AudioSource>();
-        return c ? ((AudioSource)c).isPlaying : Harness.Object(name).GetComponent<ParticleSystem>().isPlaying;
+        GameObject go = Harness.Object(name);
+        AudioSource audio = go.GetComponent<AudioSource>();
+        return audio ? audio.isPlaying : go.GetComponent<ParticleSystem>().isPlaying;
     }
 
     [Fact]
