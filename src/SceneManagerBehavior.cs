@@ -97,7 +97,11 @@ public class SceneManagerBehavior : MonoBehaviour
             if (macAddressFound)
             {
                 isLoaded = true;
-                
+                APIHandler api = apiHandler.GetComponent<APIHandler>();
+                if (!api.IsInitialized)
+                {
+                    yield return api.StartCoroutine(api.GetTerminal(GetMACID.GetEthernetMacAddress()));
+                }
                 StartCoroutine(GetMACID.Instance.UpdateMacIdText());
                 StartCoroutine(WaitRemoveLoadingScene());
             }

@@ -51,9 +51,8 @@ public class TextScroller : MonoBehaviour
         scrolling = true;
         scrollingMessageBackground.enabled = this.message.enabled = true;
 
-        // Throws KeyNotFoundException for any name not added in Start, and before Start has run
-        // the dictionary is empty.
-        scrollingMessageBackground.color = scrollerBackgroundColors[backgroundName];
+        // A theme without its own band colour takes the default one.
+        scrollingMessageBackground.color = scrollerBackgroundColors.ContainsKey(backgroundName) ? scrollerBackgroundColors[backgroundName] : scrollerBackgroundColors["default"];
 
         this.message.text = message;
         this.message.gameObject.SetActive(true);

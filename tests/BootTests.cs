@@ -38,6 +38,9 @@ public class BootTests
 
         Harness.Start();
         Harness.RunUntil(() => Engine.LoadedScenes.Contains("New titles"), 9.5f);
+        Harness.RunUntil(() => Harness.Text("Value 3") == 850.ToString("n2"), 10);
+        Assert.Equal(new[] { "SUPER JACKPOT", "JACKPOT BANCA", "MINI JACKPOT" }, new[] { "Title 1", "Title 2", "Title 3" }.Select(Harness.Text));
+        Assert.Equal(new[] { 15000.0, 4200 }.Select(v => v.ToString("n2")), new[] { "Value 1", "Value 2" }.Select(Harness.Text));
     }
 
     [Fact]

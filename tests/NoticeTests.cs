@@ -49,6 +49,16 @@ public class NoticeTests
     }
 
     [Fact]
+    public void AThemeWithoutItsOwnBandColourShowsTheMessageOnTheDefaultBand()
+    {
+        Harness.Serve(d => d["terminales"][0]["Background"] = "zeus");
+        Harness.Load("TitlesJackpot");
+        Harness.RunUntil(() => Engine.LoadedScenes.Contains("zeus") && Harness.Object("Message") != null, 8);
+        Assert.Equal("Bienvenidos a Banca La Esperanza. ¡Juegue y gane el Super Jackpot!", Harness.Text("Message"));
+        Assert.Equal((Color)new Color32(66, 131, 160, 157), Harness.Object("Message band").GetComponent<Image>().color);
+    }
+
+    [Fact]
     public void TheWinnersPopUpShowsTheConsortiumsLastPaidJackpotsEveryTenMinutes()
     {
         BootToTheTitles();
