@@ -18,7 +18,7 @@ public class APIHandler : MonoBehaviour
     public static int terminalId;
     public static int customerId;
     public static string bankId;
-    private List<Links> linksListId;
+    private List<Links> linksListId = new List<Links>();
 
     public static JackpotWon[] wins;
     public static string address;
@@ -30,8 +30,8 @@ public class APIHandler : MonoBehaviour
 
     // Jackpot Changes
 
-    private static bool[] jackpotState = new bool[3];
-    private bool[] jackpotModule = new bool[3];
+    private static bool[] jackpotState = new bool[4];
+    private bool[] jackpotModule = new bool[4];
     private static bool jackpotSent = false;
 
     private int moduleId;
@@ -85,7 +85,7 @@ public class APIHandler : MonoBehaviour
 
     public IEnumerator GetTerminal(string mac)
     {
-        UnityWebRequest www = new UnityWebRequest();
+        UnityWebRequest www;
 
         string url = (apiHost + "terminales-jackpots/terminal/" + mac);
         using (www = UnityWebRequest.Get(url))
@@ -106,13 +106,14 @@ public class APIHandler : MonoBehaviour
                     ErrorNotificationBehavior.message = recoverMessage;
 
                     StackTrace st = new StackTrace();
-                    var dateTime = DateTime.Now;
+                    var dateTime = DateTime.UtcNow;
                     string dateTimeISO = dateTime.ToString("yyyy-MM-ddTHH:mm:ss.fffZ");
                     LogsJackpot errorLog = new LogsJackpot(terminalId, dateTimeISO, recoverMessage, st.ToString());
 
                     StartCoroutine(SendLog(errorLog));
                 }
                 yield return new WaitForSeconds(3);
+                yield return StartCoroutine(GetTerminal(mac));
             }
             else
             {
@@ -152,7 +153,7 @@ public class APIHandler : MonoBehaviour
 
     IEnumerator GetMessage(string mac)
     {
-        UnityWebRequest www = new UnityWebRequest();
+        UnityWebRequest www;
 
         string url = (apiHost + "terminales-jackpots/terminal/" + mac);
         using (www = UnityWebRequest.Get(url))
@@ -187,7 +188,7 @@ public class APIHandler : MonoBehaviour
 
     IEnumerator GetRestart()
     {
-        UnityWebRequest www = new UnityWebRequest();
+        UnityWebRequest www;
 
         string url = (apiHost + "terminales-jackpots/terminal/" + mac);
         using (www = UnityWebRequest.Get(url))
@@ -212,7 +213,7 @@ public class APIHandler : MonoBehaviour
 
     IEnumerator GetLinks(int IdTerminal)
     {
-        UnityWebRequest www = new UnityWebRequest();
+        UnityWebRequest www;
 
         string url = (apiHost + "terminales-links/terminal/" + IdTerminal);
         using (www = UnityWebRequest.Get(url))
@@ -227,7 +228,7 @@ public class APIHandler : MonoBehaviour
                 Debug.Log(message);
 
                 StackTrace st = new StackTrace();
-                var dateTime = DateTime.Now;
+                var dateTime = DateTime.UtcNow;
                 string dateTimeISO = dateTime.ToString("yyyy-MM-ddTHH:mm:ss.fffZ");
                 LogsJackpot errorLog = new LogsJackpot(terminalId, dateTimeISO, message, st.ToString());
 
@@ -253,7 +254,7 @@ public class APIHandler : MonoBehaviour
 
     IEnumerator GetJackpot(int idLink, int index)
     {
-        UnityWebRequest www = new UnityWebRequest();
+        UnityWebRequest www;
 
         string url = (apiHost + "links/" + idLink);
         using (www = UnityWebRequest.Get(url))
@@ -273,7 +274,7 @@ public class APIHandler : MonoBehaviour
                 NewPrizeSequence.active = false;
 
                 StackTrace st = new StackTrace();
-                var dateTime = DateTime.Now;
+                var dateTime = DateTime.UtcNow;
                 string dateTimeISO = dateTime.ToString("yyyy-MM-ddTHH:mm:ss.fffZ");
                 LogsJackpot errorLog = new LogsJackpot(terminalId, dateTimeISO, message, st.ToString());
 
@@ -328,7 +329,7 @@ public class APIHandler : MonoBehaviour
 
                 if (linkResponse.ValorJackpot >= linkResponse.LimiteJackpot && linkResponse.PosicionMaquina > 0 && linkResponse.BancaPremiada == bankId)
                 {
-                    StartCoroutine(GetModule(bankId, index));
+                    yield return StartCoroutine(GetModule(bankId, index));
 
                 
 
@@ -357,7 +358,7 @@ public class APIHandler : MonoBehaviour
                             Debug.Log(message);
 
                             StackTrace st = new StackTrace();
-                            var dateTime = DateTime.Now;
+                            var dateTime = DateTime.UtcNow;
                             string dateTimeISO = dateTime.ToString("yyyy-MM-ddTHH:mm:ss.fffZ");
                             LogsJackpot errorLog = new LogsJackpot(terminalId, dateTimeISO, message, st.ToString());
 
@@ -392,7 +393,7 @@ public class APIHandler : MonoBehaviour
         string url = (apiHost + "log-jackpots");
         string logInJson = JsonUtility.ToJson(log);
 
-        UnityWebRequest www = new UnityWebRequest(url, "POST");
+        using UnityWebRequest www = new UnityWebRequest(url, "POST");
         byte[] postData = new UTF8Encoding().GetBytes(logInJson);
 
         www.uploadHandler = new UploadHandlerRaw(postData);
@@ -413,7 +414,7 @@ public class APIHandler : MonoBehaviour
 
     public IEnumerator GetHistory()
     {
-        UnityWebRequest www = new UnityWebRequest();
+        UnityWebRequest www;
 
         string url = (apiHost + "jackpots-pagados/consorsio/" + customerId);
         using (www = UnityWebRequest.Get(url))
@@ -460,7 +461,7 @@ public class APIHandler : MonoBehaviour
         string url = (apiHost + "jackpots-pagados");
         string winInJson = JsonUtility.ToJson(log);
 
-        UnityWebRequest www = new UnityWebRequest(url, "POST");
+        using UnityWebRequest www = new UnityWebRequest(url, "POST");
         byte[] postData = new UTF8Encoding().GetBytes(winInJson);
 
         www.uploadHandler = new UploadHandlerRaw(postData);
@@ -469,9 +470,10 @@ public class APIHandler : MonoBehaviour
 
         yield return www.SendWebRequest();
 
-        if (www.isNetworkError)
+        if (www.isNetworkError || www.isHttpError)
         {
             Debug.Log("Error While Sending Log: " + www.error);
+            controlPrizeLog = true;
         }
         else
         {
@@ -481,7 +483,7 @@ public class APIHandler : MonoBehaviour
 
     private void UpdateJackpot()
     {
-        if ((jackpotState[0] || jackpotState[1] || jackpotState[2]) && !jackpotSent )
+        if (jackpotState.Contains(true) && !jackpotSent )
         {
             if (SceneManager.GetActiveScene().name != "JackpotWin_Horizontal")
             {
@@ -490,7 +492,7 @@ public class APIHandler : MonoBehaviour
             }
         }
         
-        if (!jackpotState[0] && !jackpotState[1] && !jackpotState[2] && jackpotSent)
+        if (!jackpotState.Contains(true) && jackpotSent)
         {
             if(jackpotSent)
             {
@@ -519,7 +521,7 @@ public class APIHandler : MonoBehaviour
 
     IEnumerator GetBankingInfo(string id)
     {
-        UnityWebRequest www = new UnityWebRequest();
+        UnityWebRequest www;
 
         string url = (apiHost + "bancas/" + id);
         using (www = UnityWebRequest.Get(url))
@@ -529,6 +531,7 @@ public class APIHandler : MonoBehaviour
             if (www.isNetworkError || www.isHttpError)
             {
                 Debug.Log("No se pudo conectar al API: " + www.error);
+                address = nameBank = null;
             }
             else
             {
@@ -541,7 +544,7 @@ public class APIHandler : MonoBehaviour
 
     IEnumerator SendLastConexion(string id)
     {
-        UnityWebRequest www = new UnityWebRequest();
+        UnityWebRequest www;
 
         string url = (apiHost + "ultconexion?idTerminal=" + id);
         using (www = UnityWebRequest.Post(url, ""))
@@ -561,7 +564,7 @@ public class APIHandler : MonoBehaviour
 
     IEnumerator SendTerminalStatus(string id,int status)
     {
-        UnityWebRequest www = new UnityWebRequest();
+        UnityWebRequest www;
 
         string url = (apiHost + "terminalStatus?idTerminal=" + id + "&status=" + status);
         using (www = UnityWebRequest.Post(url, ""))
@@ -581,7 +584,7 @@ public class APIHandler : MonoBehaviour
 
     IEnumerator GetJackpotStatusModule(int id,int position)
     {
-        UnityWebRequest www = new UnityWebRequest();
+        UnityWebRequest www;
 
         string url = (apiHost + "jackpotMod?idModulo=" + id);
 
@@ -610,7 +613,7 @@ public class APIHandler : MonoBehaviour
 
     IEnumerator GetModule(string bankId,int index)
     {
-        UnityWebRequest www = new UnityWebRequest();
+        UnityWebRequest www;
 
         string url = (apiHost + "terminalMod?id_Banca=" + bankId);
         using (www = UnityWebRequest.Get(url))
@@ -627,7 +630,7 @@ public class APIHandler : MonoBehaviour
 
                 moduleId = int.Parse(getHistory);
 
-                StartCoroutine(GetJackpotStatusModule(moduleId,index));
+                yield return StartCoroutine(GetJackpotStatusModule(moduleId,index));
             }
         }
     }

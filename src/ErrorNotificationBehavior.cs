@@ -34,7 +34,7 @@ public class ErrorNotificationBehavior : MonoBehaviour
             {
                 StartCoroutine(MoveNotification(true));
             }
-            var request = new UnityWebRequest("http://google.com")
+            using var request = new UnityWebRequest("http://google.com")
             {
                 downloadHandler = new DownloadHandlerBuffer()
             };

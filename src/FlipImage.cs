@@ -15,7 +15,7 @@ public class FlipImage : MonoBehaviour
     {
         initialposX = this.gameObject.transform.position.x;
         initialposY = this.gameObject.transform.position.y;
-        currentMovement = Mathf.Abs(leftRight ? initialposX : initialposY);
+        currentMovement = leftRight ? initialposX : initialposY;
     }
 
     private void Update()
@@ -32,12 +32,12 @@ public class FlipImage : MonoBehaviour
     {
         if (ascending)
         {
-            // Tracks the absolute coordinate; a frame without change is no reversal.
-            if (Mathf.Abs(side) > currentMovement)
+            // Tracks the signed coordinate; a frame without change is no reversal.
+            if (side > currentMovement)
             {
-                currentMovement = Mathf.Abs(side);
+                currentMovement = side;
             }
-            else if (Mathf.Abs(side) < currentMovement)
+            else if (side < currentMovement)
             {
                 ascending = false;
                 // A 180 degree turn on the other axis mirrors the image to face the new direction.
@@ -46,11 +46,11 @@ public class FlipImage : MonoBehaviour
         }
         else
         {
-            if (Mathf.Abs(side) < currentMovement)
+            if (side < currentMovement)
             {
-                currentMovement = Mathf.Abs(side);
+                currentMovement = side;
             }
-            else if (Mathf.Abs(side) > currentMovement)
+            else if (side > currentMovement)
             {
                 ascending = true;
                 transform.Rotate(flipRotation);

@@ -27,8 +27,9 @@ public class FrameController : MonoBehaviour
     }
     public void SetJackpotText(double value)
     {
-        // A zero value always restarts the tween, even when it equals the current target.
-        if (JackpotValueNow != value || value == 0)
+        // A zero value equal to the target restarts the tween only once the last one finished, so a
+        // first zero is shown too.
+        if (JackpotValueNow != value || (value == 0 && !valueChanged))
         {
             JackpotValueNow = value;
             LerpChange();

@@ -97,10 +97,10 @@ public class HistoryManager : MonoBehaviour
         {
             historyPrizes[i].listTextValues[0].text = APIHandler.wins[i].PosicionMaquina.ToString();
 
-            // Needs a "T" and a later "." in FechaPago; for "2020-01-05T14:30:00.000" the text
-            // shows "01/05/2020 02:30 PM".
+            // Needs a "T" in FechaPago; the time ends at a "." or at the end, so both
+            // "2020-01-05T14:30:00.000" and "2020-01-05T14:30:00" show "01/05/2020 02:30 PM".
             int currendDatIndex = APIHandler.wins[i].FechaPago.IndexOf("T");
-            int endDatIndex = APIHandler.wins[i].FechaPago.IndexOf(".");
+            int endDatIndex = (APIHandler.wins[i].FechaPago + ".").IndexOf(".");
 
             string currentDate = APIHandler.wins[i].FechaPago.Substring(0, currendDatIndex);
             string hour = APIHandler.wins[i].FechaPago.Substring(currendDatIndex + 1, endDatIndex - currendDatIndex - 1);

@@ -52,7 +52,8 @@ public class ImageNotification : MonoBehaviour
             }
             else
             {
-                // A failed download retries at once with no delay or limit, as a new coroutine.
+                // A failed download retries 3 seconds later, as a new coroutine.
+                yield return new WaitForSeconds(3);
                 StartCoroutine(LoadImagePrize(imageLink));
             }
         }

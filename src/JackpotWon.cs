@@ -15,13 +15,11 @@ public class JackpotWon
     public int PosicionMaquina;
     public string FechaPago;
 
-    /// <summary>
-    /// direccion is not assigned here and stays null.
-    /// </summary>
     public JackpotWon(int idLink, string id_Banca, string direccion, int id_Consorcio, int importeJackpot, int posicionMaquina, string fechaPago)
     {
         IdLink = idLink;
         this.id_Banca = id_Banca;
+        this.direccion = direccion;
         this.id_Consorcio = id_Consorcio;
         ImporteJackpot = importeJackpot;
         PosicionMaquina = posicionMaquina;

@@ -76,7 +76,11 @@ public class NewPrizeSequence : MonoBehaviour
             }
         }
 
-        StartCoroutine(WaitPrize());
+        // Only on the prize's first frame, before Update clears isPlaying.
+        if (isPlaying)
+        {
+            StartCoroutine(WaitPrize());
+        }
 
     }
 

@@ -79,7 +79,7 @@ public class SceneManagerBehavior : MonoBehaviour
     IEnumerator CheckInternetConnection()
     {
 
-        UnityWebRequest uwr = UnityWebRequest.Get("http://google.com");
+        using UnityWebRequest uwr = UnityWebRequest.Get("http://google.com");
         yield return uwr.SendWebRequest();
 
         if (uwr.error != null)

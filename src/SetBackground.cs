@@ -26,7 +26,7 @@ public class SetBackground : MonoBehaviour
 
         foreach (string option in backgroundList)
         {
-            if (option.Contains(background))
+            if (option == background)
             {
                 backgroundFound = true;
             }

@@ -67,8 +67,8 @@ public class SetLogo : MonoBehaviour
     }
 
     /// <summary>
-    /// Retries with no delay and no limit while the request fails, so an unreachable server keeps
-    /// this coroutine looping.
+    /// Retries every 3 seconds while the request fails, so an unreachable server keeps this
+    /// coroutine waiting.
     /// </summary>
     IEnumerator DownloadImage(string url, string imageName)
     {
@@ -81,6 +81,7 @@ public class SetLogo : MonoBehaviour
 
             if (uwr.result != UnityWebRequest.Result.Success)
             {
+                yield return new WaitForSeconds(3);
                 yield return StartCoroutine(DownloadImage(url, imageName));
                 yield break;
             }
@@ -129,11 +130,12 @@ public class SetLogo : MonoBehaviour
         string localFilePath = Path.Combine(folderPath, imageName);
 
 
-        UnityWebRequest headRequest = UnityWebRequest.Head(completeUrl);
+        using UnityWebRequest headRequest = UnityWebRequest.Head(completeUrl);
         yield return headRequest.SendWebRequest();
 
         if (headRequest.result != UnityWebRequest.Result.Success)
         {
+            yield return new WaitForSeconds(3);
             yield return StartCoroutine(CompareImage(url, imageName));
         }
 
@@ -146,7 +148,7 @@ public class SetLogo : MonoBehaviour
             DateTime onlineLastModified;
             if (DateTime.TryParse(lastModified, out onlineLastModified))
             {
-                if (onlineLastModified != localLastModified)
+                if (onlineLastModified.ToUniversalTime() != localLastModified)
                 {
 
                     using (UnityWebRequest uwr = UnityWebRequestTexture.GetTexture(completeUrl))
@@ -155,6 +157,7 @@ public class SetLogo : MonoBehaviour
 
                         if (uwr.result != UnityWebRequest.Result.Success)
                         {
+                            yield return new WaitForSeconds(3);
                             yield return StartCoroutine(CompareImage(url, imageName));
                             yield break;
                         }

@@ -18,7 +18,7 @@ public class SetValue : MonoBehaviour
 
     public void SetJackpotText(double value)
     {
-        if (JackpotValueNow != value || value == 0)
+        if (JackpotValueNow != value || (value == 0 && !valueChanged))
         {
             JackpotValueNow = value;
             LerpChange();
@@ -58,7 +58,7 @@ public class SetValue : MonoBehaviour
     }
     public void TextNow()
     {
-        // Produces e.g. "1500.00" with no grouping separators, unlike the "n2" format.
-        textValue.text = nextValue.ToString() + ".00";
+        // Shows nextValue in the same "n2" form as the count-up.
+        textValue.text = nextValue.ToString("n2");
     }
 }

@@ -96,9 +96,9 @@ public class StageTitles : MonoBehaviour
         amountTitles = SetJackpot.GetAmountTitles();
 
 
-        // Fonts are chosen only when the server sent exactly one custom value per title; otherwise
-        // currentFontList stays empty and SelectImages fails on currentFontList[0].
-        if (customFramesValue.Count > 0 && customFramesValue.Count == amountTitles)
+        // Fonts are chosen once the server sent a custom value, even when links share a type and
+        // there are fewer values than titles.
+        if (customFramesValue.Count > 0)
         {
             // Sorting in place makes frames appear in ascending order number, for example {3,1,2}
             // becomes {1,2,3}.
@@ -179,7 +179,7 @@ public class StageTitles : MonoBehaviour
 
 
     /// <summary>
-    /// Retries immediately and without limit on request failure.
+    /// Retries every 3 seconds while the request fails.
     /// </summary>
     IEnumerator DownloadImage(string url, string imageName)
     {
@@ -190,6 +190,7 @@ public class StageTitles : MonoBehaviour
 
             if (uwr.result != UnityWebRequest.Result.Success)
             {
+                yield return new WaitForSeconds(3);
                 yield return StartCoroutine(DownloadImage(url, imageName));
                 yield break;
             }
@@ -237,7 +238,7 @@ public class StageTitles : MonoBehaviour
         string localFilePath = Path.Combine(folderPath, imageName);
 
         // Solicitud HEAD para obtener la fecha de última modificación
-        UnityWebRequest headRequest = UnityWebRequest.Head(completeUrl);
+        using UnityWebRequest headRequest = UnityWebRequest.Head(completeUrl);
         yield return headRequest.SendWebRequest();
 
         if (headRequest.result != UnityWebRequest.Result.Success)
@@ -254,7 +255,7 @@ public class StageTitles : MonoBehaviour
             {
                 // The write time is set to the server's Last-Modified after each refresh, so equal
                 // stamps mean the copy is current.
-                if (onlineLastModified != localLastModified)
+                if (onlineLastModified.ToUniversalTime() != localLastModified)
                 {
                     // Descargar la imagen si las fechas son diferentes
                     using (UnityWebRequest uwr = UnityWebRequestTexture.GetTexture(completeUrl))
@@ -296,13 +297,13 @@ public class StageTitles : MonoBehaviour
 
 
     /// <summary>
-    /// Expects titles, customFramesValue and, for over two fonts, the theme font list to hold at
-    /// least amountTitles entries.
+    /// Builds a frame for each custom value, at most amountTitles; for over two fonts the theme
+    /// font list must hold that many entries.
     /// </summary>
     void SelectImages()
     {
 
-        for (int i = 0; i < amountTitles; i++)
+        for (int i = 0; i < Math.Min(amountTitles, customFramesValue.Count); i++)
         {
             GameObject title = Instantiate(titles[i], this.transform);
             FrameController frame = title.GetComponent<FrameController>();
@@ -310,7 +311,7 @@ public class StageTitles : MonoBehaviour
             frame.orderTitle = customFramesValue[i];
             frame.type = jackpotNames[customFramesValue[i].ToString()];
 
-            string filePath = Path.Combine(folderPath, images[i] + ".png");
+            string filePath = Path.Combine(folderPath, images[customFramesValue[i] - 1] + ".png");
 
             if (File.Exists(filePath))
             {
@@ -325,7 +326,7 @@ public class StageTitles : MonoBehaviour
             {
                 // Without a cached file the frame falls back to the bundled default texture of the
                 // same name.
-                texture = Resources.Load<Texture>("Textures/default/" + images[i]);
+                texture = Resources.Load<Texture>("Textures/default/" + images[customFramesValue[i] - 1]);
             }
 
             frame.SetTexture(texture);

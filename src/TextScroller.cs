@@ -89,6 +89,7 @@ public class TextScroller : MonoBehaviour
         message.transform.position = startPoint.position;
         message.transform.rotation = startPoint.rotation;
         scrollingMessageBackground.enabled = message.enabled = false;
+        container.DOKill();
         container.localPosition = startPoint.localPosition;
         // Stops any pending Invoke of ScrollTextMessage by name, so renaming that method silently
         // breaks cancellation.

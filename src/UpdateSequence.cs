@@ -67,7 +67,7 @@ public class UpdateSequence : MonoBehaviour
     /// </summary>
     IEnumerator GetTerminal(string mac)
     {
-        UnityWebRequest www = new UnityWebRequest();
+        UnityWebRequest www;
         string url = apiHost + "terminales-jackpots/terminal/" + mac;
         using (www = UnityWebRequest.Get(url))
         {
@@ -99,7 +99,7 @@ public class UpdateSequence : MonoBehaviour
         string convertToJson = JsonUtility.ToJson(new TerminalRestart(false));
 
         // Sends Restart=false to clear the server's restart flag for this terminal.
-        UnityWebRequest www = new UnityWebRequest(requestUrl, "PATCH");
+        using UnityWebRequest www = new UnityWebRequest(requestUrl, "PATCH");
         byte[] bodyData = new System.Text.UTF8Encoding().GetBytes(convertToJson);
         www.uploadHandler = new UploadHandlerRaw(bodyData);
         www.downloadHandler = new DownloadHandlerBuffer();

@@ -67,7 +67,7 @@ public class BootTests
     }
 
     [Fact]
-    public void AnUnknownMacSetsTheRecoveryNoticeAndPostsALog()
+    public void AnUnknownMacSetsTheRecoveryNoticeAndPostsALogThenKeepsLookingItUp()
     {
         Harness.Serve(d => d["terminales"][0]["Mac"] = "000000000000");
         Harness.Load("TitlesJackpot");
@@ -76,6 +76,10 @@ public class BootTests
         Assert.Equal("Intentando recuperar conexion con el servidor", ErrorNotificationBehavior.message);
         Assert.True(ErrorNotificationBehavior.showNotification);
         Assert.Equal("Intentando recuperar conexion con el servidor", (string)Harness.Data()["logs"][0]["Mensaje"]);
+
+        Harness.Run(11);
+        Harness.Edit(d => d["terminales"][0]["Mac"] = Harness.Mac);
+        Harness.RunUntil(() => Harness.Text("Value 3") == 850.ToString("n2"), 25);
     }
 
     [Fact]

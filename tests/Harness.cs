@@ -75,6 +75,25 @@ public static class Harness
         server = null;
     }
 
+    /// <summary>
+    /// How many requests the stand-in server printed for name while run ran.
+    /// </summary>
+    public static int Requests(string name, Action run)
+    {
+        TextWriter console = Console.Out;
+        StringWriter printed = new StringWriter();
+        Console.SetOut(printed);
+        try
+        {
+            run();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return printed.ToString().Split('\n').Count(line => line.Contains(name));
+    }
+
     public static JsonNode Data()
     {
         return JsonNode.Parse(File.ReadAllText(DataPath));
@@ -105,7 +124,7 @@ public static class Harness
         ErrorNotificationBehavior.message = null;
         APIHandler.controlPrizeLog = true;
         typeof(APIHandler).GetField("jackpotSent", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-        typeof(APIHandler).GetField("jackpotState", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new bool[3]);
+        typeof(APIHandler).GetField("jackpotState", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new bool[4]);
         SetJackpot.jackpotTitles.Clear();
         SetJackpot.isPrizeActive = false;
         SetJackpot.prizeStatus.Clear();

@@ -49,6 +49,61 @@ public class MeterTests
     }
 
     [Fact]
+    public void EachFrameShowsTheArtOfItsOwnType()
+    {
+        string media = Path.Combine(Harness.MediaPath, "frames", "default_banca.png");
+        byte[] art = File.ReadAllBytes(media);
+        File.Copy(Path.Combine(Harness.MediaPath, "logos", "3.png"), media, true);
+        try
+        {
+            Boot(d => d["terminales"][0]["Links"] = new JsonArray(327, 325));
+        }
+        finally
+        {
+            File.WriteAllBytes(media, art);
+        }
+        Assert.Equal("JACKPOT BANCA", Harness.Text("Title 1"));
+        Assert.Equal(16, Image("Frame 1").texture.width);
+        Assert.Equal(8, Image("Frame 2").texture.width);
+    }
+
+    [Fact]
+    public void LinksOfOneTypeShareOneFrame()
+    {
+        Boot(d =>
+        {
+            d["terminales"][0]["Links"] = new JsonArray(324, 325);
+            Harness.Link(d, 2)["Id_TipoJackpot"] = 1;
+        });
+        Assert.Equal("SUPER JACKPOT", Harness.Text("Title 1"));
+        Assert.Equal("default font 1", Harness.Object("Title 1").GetComponent<TMP_Text>().font.name);
+        Assert.Null(Harness.Object("Frame 2"));
+    }
+
+    [Fact]
+    public void ArtAndLogoTheServerLacksAreAskedForEveryThreeSecondsUntilItHasThem()
+    {
+        string art = Path.Combine(Harness.MediaPath, "frames", "zeus_mini.png");
+        string logo = Path.Combine(Harness.MediaPath, "logos", "3.png");
+        File.Move(art, art + ".away");
+        File.Move(logo, logo + ".away");
+        try
+        {
+            Harness.Serve(d => d["terminales"][0]["Frames"] = "zeus");
+            Harness.Load("TitlesJackpot");
+            Harness.RunUntil(() => Engine.LoadedScenes.Contains("New titles"), 5);
+            Assert.InRange(Harness.Requests("zeus_mini.png", () => Harness.Run(9)), 2, 4);
+            Assert.InRange(Harness.Requests("logos/3.png", () => Harness.Run(9)), 2, 4);
+        }
+        finally
+        {
+            File.Move(art + ".away", art);
+            File.Move(logo + ".away", logo);
+        }
+        Harness.RunUntil(() => Image("Frame 3")?.texture != null && Image("Logo").texture != null, 5);
+    }
+
+    [Fact]
     public void ARouletteThemeShowsATitleAndAValueOfItsOwn()
     {
         Boot(d => d["terminales"][0]["Background"] = "ruleta");

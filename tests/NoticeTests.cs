@@ -6,9 +6,9 @@ using Xunit;
 
 public class NoticeTests
 {
-    static void BootToTheTitles()
+    static void BootToTheTitles(System.Action<System.Text.Json.Nodes.JsonNode> edit = null)
     {
-        Harness.Serve();
+        Harness.Serve(edit);
         Harness.Load("TitlesJackpot");
         Harness.RunUntil(() => Harness.Text("Title 1") == "SUPER JACKPOT", 15);
     }
@@ -46,6 +46,19 @@ public class NoticeTests
         Harness.Run(0.1f);
         Assert.False(message.enabled);
         Assert.Single(Messages());
+        Vector3 container = Harness.Object("Message container").transform.position;
+        Harness.Run(1);
+        Assert.Equal(container, Harness.Object("Message container").transform.position);
+    }
+
+    [Fact]
+    public void WhenTheLinksCannotBeHadThePollStillTakesTheMessage()
+    {
+        Harness.Serve(d => d["terminales"][0].AsObject().Remove("Links"));
+        Harness.Load("TitlesJackpot");
+        Harness.RunUntil(() => Harness.Find<TextScroller>()?.scrolling == true, 15);
+        Harness.Edit(d => d["terminales"][0]["Mensaje"] = "");
+        Harness.RunUntil(() => !Harness.Object("Message band").GetComponent<Image>().enabled, 10.5f);
     }
 
     [Fact]
@@ -61,7 +74,7 @@ public class NoticeTests
     [Fact]
     public void TheWinnersPopUpShowsTheConsortiumsLastPaidJackpotsEveryTenMinutes()
     {
-        BootToTheTitles();
+        BootToTheTitles(d => d["jackpotsPagados"][0]["FechaPago"] = "2026-10-14T21:10:00");
         Transform history = Harness.Object("History").transform;
         RunTo(604);
         Assert.Equal(new Vector3(0, 1200), history.position);
@@ -145,5 +158,11 @@ public class NoticeTests
         Harness.Run(1.6f);
         Assert.False(panel.activeSelf);
         Assert.Equal(Harness.Object("Prize notice hide").transform.position, panel.transform.position);
+
+        Assert.InRange(Harness.Requests("logos/5.png", () =>
+        {
+            Harness.Find<ImageNotification>().ShowImagePremio("http://storage.example:8001/JackpotMedia/logos/5.png");
+            Harness.Run(7);
+        }), 2, 3);
     }
 }

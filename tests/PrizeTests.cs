@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
@@ -37,15 +38,60 @@ public class PrizeTests
     public void APrizeOfThisBancaIsLoggedPaidAndReportedOnce()
     {
         Harness.Serve(Win);
+        // In a zone other than UTC, so that the times sent must be converted.
+        Environment.SetEnvironmentVariable("TZ", "America/Santo_Domingo");
+        TimeZoneInfo.ClearCachedData();
+        try
+        {
+            Harness.Load("TitlesJackpot");
+            Harness.Run(5);
+            Assert.Single(Harness.Data()["logs"].AsArray(), l => (string)l["Mensaje"] == "Premio en maquina: 3");
+            Harness.Run(25);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("TZ", null);
+            TimeZoneInfo.ClearCachedData();
+        }
+
+        JsonNode data = Harness.Data();
+        JsonNode log = Assert.Single(data["logs"].AsArray(), l => (string)l["Mensaje"] == "Premio en maquina: 3");
+        JsonNode paid = Assert.Single(data["jackpotsPagados"].AsArray(), p => (int)p["ImporteJackpot"] == 50000);
+        Assert.Equal("324 12  3 3", string.Join(" ", new[] { "IdLink", "id_Banca", "direccion", "id_Consorcio", "PosicionMaquina" }.Select(k => paid[k]?.ToString() ?? "null")));
+        Assert.InRange(DateTime.Parse((string)log["FechaHora"]).ToUniversalTime(), DateTime.UtcNow.AddMinutes(-5), DateTime.UtcNow);
+        Assert.Equal(1, Status());
+        Assert.True(SetJackpot.isPrizeActive);
+    }
+
+    [Fact]
+    public void APrizeOnAFourthLinkIsReported()
+    {
+        Harness.Serve(d =>
+        {
+            d["links"].AsArray().Add(new JsonObject { ["id_Link"] = 330, ["ValorJackpot"] = 900, ["LimiteJackpot"] = 900, ["BancaPremiada"] = "12", ["PosicionMaquina"] = 2, ["Id_TipoJackpot"] = 4 });
+            d["terminales"][0]["Links"].AsArray().Add(330);
+        });
         Harness.Load("TitlesJackpot");
         Harness.Run(30);
 
-        JsonNode data = Harness.Data();
-        Assert.Single(data["logs"].AsArray(), l => (string)l["Mensaje"] == "Premio en maquina: 3");
-        JsonNode paid = Assert.Single(data["jackpotsPagados"].AsArray(), p => (int)p["ImporteJackpot"] == 50000);
-        Assert.Equal("324 12 3 3", string.Join(" ", new[] { "IdLink", "id_Banca", "id_Consorcio", "PosicionMaquina" }.Select(k => paid[k].ToString())));
+        Assert.Single(Harness.Data()["logs"].AsArray(), l => (string)l["Mensaje"] == "Premio en maquina: 2");
         Assert.Equal(1, Status());
-        Assert.True(SetJackpot.isPrizeActive);
+    }
+
+    [Fact]
+    public void APaymentTheServerRejectsIsSentAgain()
+    {
+        Harness.Serve(d =>
+        {
+            Win(d);
+            d["jackpotsPagados"] = 0;
+        });
+        Harness.Load("TitlesJackpot");
+        Harness.Run(5);
+        Harness.Edit(d => d["jackpotsPagados"] = new JsonArray());
+        Harness.Run(20);
+
+        Assert.Single(Harness.Data()["jackpotsPagados"].AsArray());
     }
 
     [Theory]

@@ -33,18 +33,15 @@ public class ThemeTests
     }
 
     [Fact]
-    public void FishSwimToTheirTargetTurnWhenTheyPassTheMiddleAndAreRemoved()
+    public void FishSwimToTheirTargetFacingTheirWayPastTheMiddleAndAreRemoved()
     {
         Load("default");
         Harness.RunUntil(() => Spawned("Fish"), 60);
         Transform fish = Spawned("Fish");
-        Harness.Run(1);
-        StaysFlipped(fish, true, 13);
-        Assert.InRange(fish.position.x, 1, 1099);
-        Harness.Run(2);
-        StaysFlipped(fish, false, 14);
+        Harness.Run(0.1f);
+        StaysFlipped(fish, true, 29.9f);
         Assert.Equal(-1200, fish.position.x, 1);
-        StaysFlipped(fish, false, 1.4f);
+        StaysFlipped(fish, true, 1.4f);
         Harness.Run(0.2f);
         Assert.True(fish == null);
     }

@@ -39,12 +39,11 @@ namespace Jackpot.UI
             winScreenCG.alpha = 0;
             winScreenCG.interactable = winScreenCG.blocksRaycasts = false;
             coinRainAudio.volume = 0;
-            // Replays only when the countdown has dropped below zero, so re-enabling within about
-            // 15 seconds of a play does not restart the celebration.
-            currentTime -= Time.deltaTime;
-            if (currentTime < 0)
+            // Replays only once the countdown time has passed, so re-enabling within 15 seconds of
+            // a play does not restart the celebration.
+            if (currentTime <= Time.time)
             {
-                currentTime = time;
+                currentTime = Time.time + time;
                 WinJackpot();
             }
         }
