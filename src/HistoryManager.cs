@@ -99,11 +99,11 @@ public class HistoryManager : MonoBehaviour
 
             // Needs a "T" in FechaPago; the time ends at a "." or at the end, so both
             // "2020-01-05T14:30:00.000" and "2020-01-05T14:30:00" show "01/05/2020 02:30 PM".
-            int currendDatIndex = APIHandler.wins[i].FechaPago.IndexOf("T");
-            int endDatIndex = (APIHandler.wins[i].FechaPago + ".").IndexOf(".");
+            int dateEndIndex = APIHandler.wins[i].FechaPago.IndexOf("T");
+            int timeEndIndex = (APIHandler.wins[i].FechaPago + ".").IndexOf(".");
 
-            string currentDate = APIHandler.wins[i].FechaPago.Substring(0, currendDatIndex);
-            string hour = APIHandler.wins[i].FechaPago.Substring(currendDatIndex + 1, endDatIndex - currendDatIndex - 1);
+            string currentDate = APIHandler.wins[i].FechaPago.Substring(0, dateEndIndex);
+            string hour = APIHandler.wins[i].FechaPago.Substring(dateEndIndex + 1, timeEndIndex - dateEndIndex - 1);
             DateTime dt = DateTime.Parse(currentDate + " " + hour);
             string newDateFormat = dt.ToString("MM/dd/yyyy hh:mm tt", CultureInfo.InvariantCulture);
             newDateFormat = newDateFormat.ToUpper();

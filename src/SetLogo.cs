@@ -20,7 +20,7 @@ public class SetLogo : MonoBehaviour
     public Texture errorLogo;
     string logoHost = "http://storage.example:8001/JackpotMedia/logos/";
 
-    public static string framesFolder = "logos";
+    public static string logosFolder = "logos";
     public static string logoName;
     private string folderPath;
 
@@ -28,7 +28,7 @@ public class SetLogo : MonoBehaviour
     {
         logo = GetComponent<RawImage>();
 
-        folderPath = Application.persistentDataPath + "/" + framesFolder;
+        folderPath = Application.persistentDataPath + "/" + logosFolder;
         
         // logoName is static and set elsewhere, so the download waits until the API handler
         // reports it has initialized.
@@ -90,7 +90,7 @@ public class SetLogo : MonoBehaviour
                 Texture2D texture = DownloadHandlerTexture.GetContent(uwr);
 
 
-                // Asegúrate de que la textura sea del formato correcto o conviértela si es nece    sario
+                // Asegúrate de que la textura sea del formato correcto o conviértela si es necesario
                 if (texture == null)
                 {
                     Debug.LogError("Error: No se pudo obtener la textura.");

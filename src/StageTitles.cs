@@ -23,7 +23,7 @@ public class StageTitles : MonoBehaviour
 
     
 
-    private string farmesURL = "http://storage.example:8001/JackpotMedia/frames/";
+    private string framesURL = "http://storage.example:8001/JackpotMedia/frames/";
     /// <summary>
     /// Index i here matches index i of imageLinks, so the local file for imageLinks[1] is
     /// "major_frame.png".
@@ -132,10 +132,10 @@ public class StageTitles : MonoBehaviour
     {
         string[] aux = new string[]
         {
-            farmesURL + framesFolder + "_super.png",
-            farmesURL + framesFolder + "_banca.png",
-            farmesURL + framesFolder + "_mini.png",
-            farmesURL + framesFolder + "_banking.png"
+            framesURL + framesFolder + "_super.png",
+            framesURL + framesFolder + "_banca.png",
+            framesURL + framesFolder + "_mini.png",
+            framesURL + framesFolder + "_banking.png"
         };
         imageLinks = aux;
     }
@@ -198,7 +198,7 @@ public class StageTitles : MonoBehaviour
             {
                 Texture2D texture = DownloadHandlerTexture.GetContent(uwr);
 
-                // Asegúrate de que la textura sea del formato correcto o conviértela si es nece    sario
+                // Asegúrate de que la textura sea del formato correcto o conviértela si es necesario
                 if (texture == null)
                 {
                     Debug.LogError("Error: No se pudo obtener la textura.");
