@@ -364,8 +364,7 @@ public class APIHandler : MonoBehaviour
 
                             StartCoroutine(SendLog(errorLog));
 
-                            string blank = "";
-                            JackpotWon newJackpot = new JackpotWon(linkResponse.id_Link, bankId, blank, customerId, linkResponse.ValorJackpot, linkResponse.PosicionMaquina, dateTimeISO);
+                            JackpotWon newJackpot = new JackpotWon(linkResponse.id_Link, bankId, "", customerId, linkResponse.ValorJackpot, linkResponse.PosicionMaquina, dateTimeISO);
                             StartCoroutine(SendWin(newJackpot));
 
                         }
@@ -626,9 +625,7 @@ public class APIHandler : MonoBehaviour
             }
             else
             {
-                string getHistory = www.downloadHandler.text;
-
-                moduleId = int.Parse(getHistory);
+                moduleId = int.Parse(www.downloadHandler.text);
 
                 yield return StartCoroutine(GetJackpotStatusModule(moduleId,index));
             }

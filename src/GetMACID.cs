@@ -48,7 +48,6 @@ public class GetMACID : MonoBehaviour
     /// </summary>
     public static string GetEthernetMacAddress()
     {
-        IPGlobalProperties computerProperties = IPGlobalProperties.GetIPGlobalProperties();
         NetworkInterface[] nics = NetworkInterface.GetAllNetworkInterfaces();
 
         foreach (NetworkInterface adapter in nics)

@@ -108,7 +108,7 @@ public class HistoryManager : MonoBehaviour
             string newDateFormat = dt.ToString("MM/dd/yyyy hh:mm tt", CultureInfo.InvariantCulture);
             newDateFormat = newDateFormat.ToUpper();
 
-            historyPrizes[i].listTextValues[1].text = newDateFormat.ToString();
+            historyPrizes[i].listTextValues[1].text = newDateFormat;
             historyPrizes[i].listTextValues[2].text = APIHandler.namesBanking[i];
             historyPrizes[i].listTextValues[3].text = APIHandler.addressesList[i];
             historyPrizes[i].listTextValues[4].text = "RD$ " + APIHandler.wins[i].ImporteJackpot.ToString();

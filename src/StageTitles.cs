@@ -130,14 +130,13 @@ public class StageTitles : MonoBehaviour
     /// </summary>
     public void SetImageLinks()
     {
-        string[] aux = new string[]
+        imageLinks = new string[]
         {
             framesURL + framesFolder + "_super.png",
             framesURL + framesFolder + "_banca.png",
             framesURL + framesFolder + "_mini.png",
             framesURL + framesFolder + "_banking.png"
         };
-        imageLinks = aux;
     }
 
     IEnumerator CheckAndDownloadImages()
@@ -234,11 +233,10 @@ public class StageTitles : MonoBehaviour
     /// </summary>
     IEnumerator CompareImage(string url, string imageName)
     {
-        string completeUrl = url;
         string localFilePath = Path.Combine(folderPath, imageName);
 
         // Solicitud HEAD para obtener la fecha de última modificación
-        using UnityWebRequest headRequest = UnityWebRequest.Head(completeUrl);
+        using UnityWebRequest headRequest = UnityWebRequest.Head(url);
         yield return headRequest.SendWebRequest();
 
         if (headRequest.result != UnityWebRequest.Result.Success)
@@ -258,7 +256,7 @@ public class StageTitles : MonoBehaviour
                 if (onlineLastModified.ToUniversalTime() != localLastModified)
                 {
                     // Descargar la imagen si las fechas son diferentes
-                    using (UnityWebRequest uwr = UnityWebRequestTexture.GetTexture(completeUrl))
+                    using (UnityWebRequest uwr = UnityWebRequestTexture.GetTexture(url))
                     {
                         yield return uwr.SendWebRequest();
 

@@ -85,7 +85,7 @@ public class UpdateSequence : MonoBehaviour
                 string[] jsonArray = www.downloadHandler.text.Split(new char[] { '[', ']' });
 
                 MacTerminalResponse response = JsonUtility.FromJson<MacTerminalResponse>(jsonArray[1]);
-                terminalId = (int)response.IdTerminal;
+                terminalId = response.IdTerminal;
                 StartCoroutine(Restart());
                 
             }
